@@ -3,9 +3,11 @@ using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
 using Npgsql;
+using Sellerix.UserFeedbacks.DAL.Models;
 using Sellerix.UserFeedbacks.DAL.Repository.Base;
 using Sellerix.UserFeedbacks.DAL.Repository.NpgsqlEF.DBHelpers;
 using Sellerix.UserFeedbacks.DAL.Repository.NpgsqlEF.Extensions;
+using Sellerix.UserFeedbacks.DAL.Repository.NpgsqlEF.Repositories;
 
 namespace Sellerix.UserFeedbacks.DAL.Tests;
 
@@ -37,6 +39,16 @@ public abstract class DatabaseTest : IDisposable
     {
         Get<IUserFeedbackUnitOfWork>().SaveChanges();
         Context.ChangeTracker.Clear();
+    }
+
+    /// <summary>
+    /// Stores a feedback of user 7 (alice, status 2, message "hello", admin comment "seen").
+    /// </summary>
+    protected UserFeedback SaveFeedback()
+    {
+        var feedback = Get<IUserFeedbackRepository>().Create(7, "alice", "seen", 2, "hello", null, 100, "a@example.com");
+        Save();
+        return feedback;
     }
 
     protected static ServiceProvider BuildProvider()

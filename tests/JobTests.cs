@@ -59,7 +59,7 @@ public class JobTests : DatabaseTest
     public async Task Feedback_is_stored_with_a_database_id_queried_and_counted_by_status()
     {
         var feedbacks = Get<IUserFeedbackRepository>();
-        var feedback = feedbacks.Create(7, "alice", null!, 2, "hello", null, 100, "a@example.com");
+        var feedback = SaveFeedback();
         feedbacks.Create(8, "bob", null!, 3, "hi", null, 100, "b@example.com");
         Save();
 
@@ -73,8 +73,7 @@ public class JobTests : DatabaseTest
     public async Task CreateOrUpdate_changes_the_given_values_and_adds_a_default_row_for_a_missing_id()
     {
         var feedbacks = Get<IUserFeedbackRepository>();
-        var feedback = feedbacks.Create(7, "alice", "seen", 2, "hello", null, 100, "a@example.com");
-        Save();
+        var feedback = SaveFeedback();
 
         await feedbacks.CreateOrUpdateAsync(feedback.Id, message: "changed");
         await feedbacks.CreateOrUpdateAsync(feedback.Id + 100, userId: 9);
@@ -89,8 +88,7 @@ public class JobTests : DatabaseTest
     [Fact]
     public async Task Email_data_is_one_row_per_feedback_and_is_deleted_with_it()
     {
-        var feedback = Get<IUserFeedbackRepository>().Create(7, "alice", null!, 2, "hello", null, 100, "a@example.com");
-        Save();
+        var feedback = SaveFeedback();
         var emails = Get<IEmailDataRepository>();
         emails.Create(feedback.Id, 1);
         Save();

@@ -14,8 +14,7 @@ public class RuleTests : DatabaseTest
     [Fact]
     public async Task A_null_argument_keeps_the_stored_value()
     {
-        var feedback = Get<IUserFeedbackRepository>().Create(7, "alice", null!, 2, "hello", null, 100, "a@example.com");
-        Save();
+        var feedback = SaveFeedback();
         Get<IEmailDataRepository>().Create(feedback.Id, 3);
         Get<IUserIsSyncRepository>().Create(7, true);
         Save();
@@ -36,8 +35,7 @@ public class RuleTests : DatabaseTest
         Assert.Same(added, syncs.CreateOrUpdate(5));
         Assert.Same(added, await syncs.CreateOrUpdateAsync(5));
 
-        var feedback = Get<IUserFeedbackRepository>().Create(7, "alice", null!, 2, "hello", null, 100, "a@example.com");
-        Save();
+        var feedback = SaveFeedback();
         var emails = Get<IEmailDataRepository>();
         var email = emails.CreateOrUpdate(feedback.Id, 1);
         Assert.Same(email, await emails.CreateOrUpdateAsync(feedback.Id, 2));
